@@ -242,8 +242,6 @@ public GameObject defendButton;
 				} else if (swipeDistanceY > swipeDistanceX && swipeDistanceY > 10) {	
 						AttackUpperCutLeft ();
 				} else if (ClickManager.instance.DoubleClick ()) {
-						attackDoublePunch ();
-				}else if (ClickManager.instance.DoubleClick ()) {
 					attackDoublePunch ();
 					CancelInvoke("leftEndClicked");
 				}

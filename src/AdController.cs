@@ -240,10 +240,10 @@ public class AdController : MonoBehaviour {
 
 	void SawCompleteVideo()
 	{
-		// Adds neededCoins to the stored balance. A GameObject tagged "HeaderMenu" must exist to
+		// Adds neededCoins to the stored balance. A GameObject tagged "Header" must exist to
 		// refresh the display.
 		GameConstants.updateCoins(GameConstants.getCoins()+GameConstants.neededCoins);
-		GameObject.FindGameObjectWithTag("HeaderMenu").GetComponent<HeaderMenuListener>().updateCoins();
+		GameObject.FindGameObjectWithTag("Header").GetComponent<HeaderMenuListener>().updateCoins();
 		AdConstants.timeWhenLastAdShowed = Time.time;
 	}
 
