@@ -116,11 +116,12 @@ public class Host
 		return c;
 	}
 
+	// PlayerPrefs holds what only a purchase sets (ads removed), so the console doesn't reach it.
 	static Type FindType (string name)
 	{
 		foreach (Assembly assembly in new[] { typeof (AdController).Assembly, typeof (GameObject).Assembly })
 			foreach (Type type in assembly.GetTypes ())
-				if (type.Name == name && type.IsPublic) return type;
+				if (type.Name == name && type.IsPublic && type != typeof (PlayerPrefs)) return type;
 		throw new ArgumentException ("no type " + name);
 	}
 
