@@ -47,17 +47,26 @@ public class FightTests : HostTest
 		Assert.Equal ("cross", Player.state);
 	}
 
+	void Swipe (string side, int right, int up)
+	{
+		EndPunch ();
+		Run ("pointer 100 100", "call ActionSwipeListener." + side + "EndSwipePressed",
+			"pointer " + (100 + right) + " " + (100 + up), "call ActionSwipeListener." + side + "EndSwipeReleased");
+	}
+
 	[Fact]
 	public void SwipesOverTenPixelsHookWhenWideAndUppercutWhenTall ()
 	{
-		string[] moves = { "left", "30 5", "hook_left", "left", "5 30", "uppercutleft", "right", "30 5", "hook_Right", "right", "5 30", "uppercutright", "right", "10 0", "idle" };
-		for (int i = 0; i < moves.Length; i += 3) {
-			EndPunch ();
-			Run ("pointer 100 100", "call ActionSwipeListener." + moves [i] + "EndSwipePressed");
-			string[] move = moves [i + 1].Split (' ');
-			Run ("pointer " + (100 + int.Parse (move [0])) + " " + (100 + int.Parse (move [1])), "call ActionSwipeListener." + moves [i] + "EndSwipeReleased");
-			Assert.Equal (moves [i + 2], Player.state);
-		}
+		Swipe ("left", 30, 5);
+		Assert.Equal ("hook_left", Player.state);
+		Swipe ("left", 5, 30);
+		Assert.Equal ("uppercutleft", Player.state);
+		Swipe ("right", -30, 5);
+		Assert.Equal ("hook_Right", Player.state);
+		Swipe ("right", 5, -30);
+		Assert.Equal ("uppercutright", Player.state);
+		Swipe ("right", 10, 0);
+		Assert.Equal ("idle", Player.state);
 	}
 
 	[Theory]
