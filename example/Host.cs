@@ -128,8 +128,10 @@ public class Host
 	static Component FindComponent (Type type)
 	{
 		if (!typeof (Component).IsAssignableFrom (type)) return null;
-		foreach (GameObject go in Engine.Objects)
-			if (go.activeInHierarchy && go.GetComponent (type) != null) return go.GetComponent (type);
+		foreach (GameObject go in Engine.Objects) {
+			Component c = go.GetComponent (type);
+			if (c != null && go.activeInHierarchy) return c;
+		}
 		return null;
 	}
 
