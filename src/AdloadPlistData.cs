@@ -82,13 +82,17 @@ public class AdloadPlistData : MonoBehaviour {
 		XmlDocument xmldoc = new XmlDocument();
 		// A null resolver stops the parser from fetching external DTDs or entities.
 		xmldoc.XmlResolver = null;
-		// A server reply with empty text also falls back to the bundled file.
+		// A server reply with empty text, or one that isn't XML, also falls back to the bundled file.
 		if (text.Equals(string.Empty))
 		{
 			xmldoc.LoadXml(androidXmlDataFile.text);
 		} else 
 		{
-			xmldoc.LoadXml(text);
+			try {
+				xmldoc.LoadXml(text);
+			} catch (XmlException) {
+				xmldoc.LoadXml(androidXmlDataFile.text);
+			}
 		}
 		XmlNodeList rootnode = xmldoc.GetElementsByTagName("dict");
 		for (int i = 0; i < rootnode.Count; i++)

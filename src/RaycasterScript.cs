@@ -4,7 +4,7 @@ public class RaycasterScript : MonoBehaviour
 {
 	RaycastHit hit;
 	public int minLayerMask=11;
-	public int maxLayerMask = 12; //layer 11 and 12 = player ,enemy
+	public int maxLayerMask = 13; //layer 11 and 13 = player ,enemy
 		void Start ()
 		{
 			
@@ -18,8 +18,8 @@ public class RaycasterScript : MonoBehaviour
 		void Update ()
 		{
 	
-		// 11 << 12 = 45056, so the ray only tests layers whose bits are set in that value.
-		int layerMask = minLayerMask << maxLayerMask;
+		// One bit per layer, so the ray tests both fighters' layers.
+		int layerMask = (1 << minLayerMask) | (1 << maxLayerMask);
 		
 		if (GameConstants.winStatus == GameConstants.WinStatus.NONE && GameObject.FindGameObjectWithTag("HUD")!=null) 
 		{

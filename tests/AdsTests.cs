@@ -85,7 +85,7 @@ public class AdsTests : HostTest
 				string path = context.Request.Url.AbsolutePath;
 				if (path == "/slow") Thread.Sleep (2500);
 				if (path == "/missing") context.Response.StatusCode = 404;
-				byte[] body = Encoding.UTF8.GetBytes (path == "/empty" || path == "/missing" ? "" : plan);
+				byte[] body = Encoding.UTF8.GetBytes (path == "/empty" || path == "/missing" ? "" : path == "/broken" ? "Service unavailable" : plan);
 				context.Response.OutputStream.Write (body, 0, body.Length);
 				context.Response.Close ();
 			}
@@ -99,7 +99,8 @@ public class AdsTests : HostTest
 	[InlineData ("missing", 10)]
 	[InlineData ("empty", 10)]
 	[InlineData ("slow", 10)]
-	public void DownloadedPlanOrTheBundledOneOnceWhenItFailsIsSlowOrEmpty (string path, int timeToDelayAds)
+	[InlineData ("broken", 10)]
+	public void DownloadedPlanOrTheBundledOneOnceWhenItFailsIsSlowEmptyOrNotXml (string path, int timeToDelayAds)
 	{
 		using (PlanServer server = new PlanServer ()) {
 			AdConstants.timeToDelayAds = 0;

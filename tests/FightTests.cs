@@ -196,13 +196,16 @@ public class FightTests : HostTest
 	}
 
 	[Fact]
-	public void RaycasterCrossFadesItsFighterToIdleWithinOneUnit ()
+	public void RaycasterCrossFadesEitherFighterToIdleWithinOneUnit ()
 	{
 		Run ("add Player Animation", "add PlayerGlove RaycasterScript", "move Opponent 0 0 2.2", "wait 0.1");
 		Assert.Null (Get<Animation> ("Player").clip);
 
 		Run ("move Opponent 0 0 2", "wait 0.1");
 		Assert.Equal ("idle_1", Get<Animation> ("Player").clip);
+
+		Run ("add Opponent Animation", "add OpponentGlove RaycasterScript", "wait 0.1");
+		Assert.Equal ("idle_1", Get<Animation> ("Opponent").clip);
 	}
 
 	[Fact]
