@@ -94,21 +94,21 @@ public class AdloadPlistData : MonoBehaviour {
 				xmldoc.LoadXml(androidXmlDataFile.text);
 			}
 		}
-		XmlNodeList rootnode = xmldoc.GetElementsByTagName("dict");
-		for (int i = 0; i < rootnode.Count; i++)
+		XmlNodeList dictNodes = xmldoc.GetElementsByTagName("dict");
+		for (int i = 0; i < dictNodes.Count; i++)
 		{
-			XmlNode levelsinfo = rootnode[i];
+			XmlNode dict = dictNodes[i];
 			
 			//This stores the labels of the Main Node and its inner text
-			XmlNodeList levelcontent =  levelsinfo.ChildNodes;
+			XmlNodeList dictContent =  dict.ChildNodes;
 			// Each dict is identified by the text of its first child.
-			if (levelcontent[0].InnerText == "LocalNotifications")
+			if (dictContent[0].InnerText == "LocalNotifications")
 			{
-				StoreAdConstantsValues(levelsinfo.ChildNodes);
+				StoreAdConstantsValues(dict.ChildNodes);
 			}
-			else if (levelcontent[0].InnerText == "AdsPriority")
+			else if (dictContent[0].InnerText == "AdsPriority")
 			{
-				StoreSetupValues(levelsinfo.ChildNodes);
+				StoreSetupValues(dict.ChildNodes);
 			}
 		}
 
@@ -119,44 +119,44 @@ public class AdloadPlistData : MonoBehaviour {
 	}
 
 
-	void StoreAdConstantsValues(XmlNodeList levelcontent )
+	void StoreAdConstantsValues(XmlNodeList dictContent )
 	{
-		for (int i = 0; i < levelcontent.Count; i++)
+		for (int i = 0; i < dictContent.Count; i++)
 		{
-			XmlNode levelsinfo = levelcontent[i];
+			XmlNode node = dictContent[i];
 			//This stores the labels of the Main Node and its inner text
-			if (levelsinfo.InnerText == "Extras")
+			if (node.InnerText == "Extras")
 			{
 				// Plist dict children alternate key then value, so the value follows its key.
 				// Values sit at odd indices 1 to 15 in fixed order, and reordering the file shifts
 				// every field.
 				i++;
-				levelsinfo = levelcontent[i];
+				node = dictContent[i];
 				//This stores the labels of the Main Node and its inner text
-				XmlNodeList levelcontentChild =  levelsinfo.ChildNodes;
-				AdConstants.adAfterPlay = int.Parse (levelcontentChild[1].InnerText);
-				AdConstants.moreGamesPreferenceItem = int.Parse (levelcontentChild[3].InnerText);
-				AdConstants.crossPromotionPreferenceItem = int.Parse (levelcontentChild[5].InnerText);
-				AdConstants.developerAccountLink = levelcontentChild[7].InnerText;
-				AdConstants.promotedGameLink = levelcontentChild[9].InnerText;
-				AdConstants.configFileUrl = levelcontentChild[11].InnerText;
-				AdConstants.timeToDelayAds = int.Parse (levelcontentChild[13].InnerText);
-				AdConstants.admobCrossPrmoAdUnitId = levelcontentChild[15].InnerText;
-			} else if (levelsinfo.InnerText == "storeAppID") {
+				XmlNodeList extrasContent =  node.ChildNodes;
+				AdConstants.adAfterPlay = int.Parse (extrasContent[1].InnerText);
+				AdConstants.moreGamesPreferenceItem = int.Parse (extrasContent[3].InnerText);
+				AdConstants.crossPromotionPreferenceItem = int.Parse (extrasContent[5].InnerText);
+				AdConstants.developerAccountLink = extrasContent[7].InnerText;
+				AdConstants.promotedGameLink = extrasContent[9].InnerText;
+				AdConstants.configFileUrl = extrasContent[11].InnerText;
+				AdConstants.timeToDelayAds = int.Parse (extrasContent[13].InnerText);
+				AdConstants.admobCrossPrmoAdUnitId = extrasContent[15].InnerText;
+			} else if (node.InnerText == "storeAppID") {
 			}
 		}
 	}
-	void StoreSetupValues(XmlNodeList levelcontent )
+	void StoreSetupValues(XmlNodeList dictContent )
 	{
 		//Load keys and values from AdsPriority.
-		for (int i = 0; i < levelcontent.Count; i++) {
-				XmlNode levelsinfo = levelcontent [i];
-				if (levelsinfo.InnerText == "AdsPriority") {
+		for (int i = 0; i < dictContent.Count; i++) {
+				XmlNode node = dictContent [i];
+				if (node.InnerText == "AdsPriority") {
 						i++;
-						levelsinfo = levelcontent [i];
+						node = dictContent [i];
 						//This stores the labels of the Main Node and its inner text
-						XmlNodeList levelcontentChild = levelsinfo.ChildNodes;
-						interstitalSetupValues (i, levelcontentChild);
+						XmlNodeList priorityContent = node.ChildNodes;
+						interstitalSetupValues (i, priorityContent);
 				}
 		}
 	}
@@ -167,18 +167,18 @@ public class AdloadPlistData : MonoBehaviour {
 		// position is not stored.
 		if ( values[0].InnerText == "OnBecomeActive")
 		{
-			XmlNodeList levelcontent = values[1].ChildNodes;
+			XmlNodeList stateContent = values[1].ChildNodes;
 			// store adVaues for OnBecomeActive ads.
 			AdConstants.fOnBecomeActiveBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnBecomeActiveCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnBecomeActiveAdmobCrossPromotion = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnBecomeActiveInterstitalVideo = 
-				levelcontent[7].InnerText;
+				stateContent[7].InnerText;
 			AdConstants.fOnBecomeActiveShowAfterCount = 
-				float.Parse (levelcontent[9].InnerText);
+				float.Parse (stateContent[9].InnerText);
 		}
 		if ( values[2].InnerText == "OnCharacterSelection")
 		{
@@ -188,63 +188,63 @@ public class AdloadPlistData : MonoBehaviour {
 		}
 		if ( values[6].InnerText == "OnGameover")
 		{	
-			XmlNodeList levelcontent = values[7].ChildNodes;
+			XmlNodeList stateContent = values[7].ChildNodes;
 			AdConstants.fOnGameoverBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnGameoverCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnGameoverInterstitalVideo = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnGameoverShowAfterCount = 
-				float.Parse ( levelcontent[7].InnerText);
+				float.Parse ( stateContent[7].InnerText);
 		}
 		if ( values[8].InnerText == "OnHalfSummaryMenu")
 		{
-			XmlNodeList levelcontent = values[9].ChildNodes;
+			XmlNodeList stateContent = values[9].ChildNodes;
 			AdConstants.fOnHalfSummaryMenuBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnHalfSummaryMenuCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnHalfSummaryMenuInterstitalVideo = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnHalfSummaryMenuShowAfterCount = 
-				float.Parse ( levelcontent[7].InnerText);
+				float.Parse ( stateContent[7].InnerText);
 		}
 		if ( values[10].InnerText == "OnMainMenu")
 		{
-			XmlNodeList levelcontent = values[11].ChildNodes;
+			XmlNodeList stateContent = values[11].ChildNodes;
 			AdConstants.fOnMainMenuBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnMainMenuCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnMainMenuInterstitalVideo = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnMainMenuShowAfterCount = 
-				float.Parse (levelcontent[7].InnerText);
+				float.Parse (stateContent[7].InnerText);
 		}
 		if ( values[12].InnerText == "OnPauseMenu")
 		{
-			XmlNodeList levelcontent = values[13].ChildNodes;
+			XmlNodeList stateContent = values[13].ChildNodes;
 			AdConstants.fOnPauseBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnPauseCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnPauseInterstitalVideo = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnPauseShowAfterCount = 
-				float.Parse (levelcontent[7].InnerText);
+				float.Parse (stateContent[7].InnerText);
 		}
 		if ( values[14].InnerText == "OnPlaying")
 		{
-			XmlNodeList levelcontent = values[15].ChildNodes;
+			XmlNodeList stateContent = values[15].ChildNodes;
 			AdConstants.fOnPlayingBanner = 
-				levelcontent[1].InnerText;
+				stateContent[1].InnerText;
 			AdConstants.fOnPlayingCrossPromotion = 
-				levelcontent[3].InnerText;
+				stateContent[3].InnerText;
 			AdConstants.fOnPlayingInterstitalVideo = 
-				levelcontent[5].InnerText;
+				stateContent[5].InnerText;
 			AdConstants.fOnPlayingShowAfterCount = 
-				float.Parse ( levelcontent[7].InnerText);
+				float.Parse ( stateContent[7].InnerText);
 		}
 	}
 }
