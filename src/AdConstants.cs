@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The ad plan that AdloadPlistData reads, and the state that AdManager turns into ads. Each f...
-/// value is a pass number as text; an empty one turns that ad off for its state.
+/// The ad plan that AdloadPlistData reads, and the state that AdManager turns into ads. Each ad
+/// type's value for a state is a pass number as text; an empty one turns that ad off for it.
 /// </summary>
 public class AdConstants {
 
